@@ -179,7 +179,7 @@ namespace Welririx.Resources {
             if (ValidatePageControls()) {
                 ICreditRatingSetup creditRatingSetup = CompList.GetByID(CREDITRATING_SETUP) as ICreditRatingSetup;
                 if (creditRatingSetup != null) {
-                    if (creditRatingSetup.CreditRatingSetupKey > 1) {
+                    if (creditRatingSetup.CreditRatingSetupKey > NullDefault.IntDefault) {
                         rtn += creditRatingSetup.Update();
                     }
                     else {
