@@ -154,12 +154,12 @@ namespace Welririx.UI.Web.ServerExtensions {
         }
 
         /// <summary>
-        /// Sets value to the string id; a key that is not there leaves value as it is.
+        /// Sets value to the string id, or to null when the key is not there.
         /// </summary>
         public Result LoadLocalString(ref string value, object context, string id) {
             Result rtn = Result.Success;
             try {
-                value = new ResourceManager(context.GetType()).GetString(id) ?? value;
+                value = new ResourceManager(context.GetType()).GetString(id);
             }
             catch (MissingManifestResourceException e) {
                 rtn += new Result(context, 0, ResultSeverity.Critical, e.Message);

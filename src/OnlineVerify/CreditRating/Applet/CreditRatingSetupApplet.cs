@@ -230,7 +230,7 @@ namespace Welririx.Resources {
                             string msg = NullDefault.StringDefault;
                             rtn += ServerApplication.Strings.LoadLocalString(ref msg, this, "DuplicateCreditLevelRecord");
                             msg = string.Format(msg, creditRatingLevelPoints);
-                            this.DisplayMessage(msg, NullDefault.StringDefault);
+                            this.OpenMessageBox(msg, CmdShowMessageBox.MessageBoxType.Error, "Create Builder Accounts");
                         }
                         rtn += this.DisplayCreditRatingLevelGrid(ref gs);
                     }
@@ -276,7 +276,7 @@ namespace Welririx.Resources {
                             rtn += ServerApplication.Strings.LoadLocalString(ref msg, this, "DuplicateCreditLevelRecord");
                             if (rtn.IsSuccess && msg != null && msg.Length > NullDefault.IntDefault) {
                                 msg = string.Format(msg, creditRatingLevelPoints);
-                                this.DisplayMessage(msg, NullDefault.StringDefault);
+                                this.OpenMessageBox(msg, CmdShowMessageBox.MessageBoxType.Error, "Create Builder Accounts");
                             }
                         }
                     }
