@@ -116,7 +116,7 @@ namespace Welririx.Resources {
                     if (!rtn.IsNoDataFound) {
                         ICreditRatingSetup creditRatingSetup = CompList.GetByID(CREDITRATING_SETUP) as ICreditRatingSetup;
                         if (creditRatingSetup != null) {
-                            creditRatingSetup.CreditRatingSetupKey = (creditRatingSetupCollection[0] as ICreditRatingSetup).CreditRatingSetupKey;
+                            creditRatingSetup.CreditRatingSetupKey = creditRatingSetupCollection[0].CreditRatingSetupKey;
                             rtn += creditRatingSetup.LoadByKey();
                         }
                         else {
