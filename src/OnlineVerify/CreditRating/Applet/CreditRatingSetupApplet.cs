@@ -221,7 +221,7 @@ namespace Welririx.Resources {
                                     rtn = creditRatingLevel.Add();
                             }
                         }
-                        else if (IsValidCreditRatingLevelRecord(creditRatingLevels, 0, creditRatingLevelPoints)) {
+                        else if (IsValidCreditRatingLevelRecord(creditRatingLevels, NullDefault.IntDefault, creditRatingLevelPoints)) {
                                 creditRatingLevel.Rating = creditRatingLevelRating;
                                 creditRatingLevel.MinimumPoints = creditRatingLevelPoints;
                                 rtn = creditRatingLevel.Add();
