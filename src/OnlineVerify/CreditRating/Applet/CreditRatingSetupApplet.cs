@@ -296,10 +296,10 @@ namespace Welririx.Resources {
                 rtn += new Result(this, ResultCodesApplet.NULL_GRID_STATE, ResultSeverity.Critical, "Failed to get the GridSate");
             }
             if (rtn.IsSuccess) {
-                ArrayList updatedGridRows = gs.DeletedKeys;
+                ArrayList deletedKeys = gs.DeletedKeys;
                 ICreditRatingLevelCollection creditRatingLevels = (ICreditRatingLevelCollection)CompList.GetByID(CREDITRATING_LEVEL);
                 if (creditRatingLevels != null) {
-                    int creditRatingLevelKey = Converter.CastToInt(updatedGridRows[0]);
+                    int creditRatingLevelKey = Converter.CastToInt(deletedKeys[0]);
                     IComponent comp = null;
                     creditRatingLevels.FindByKey(creditRatingLevelKey, ref comp);
                     if (comp != null) {
