@@ -51,7 +51,7 @@ namespace OnlineVerify.Tests {
     }
 
     /// <summary>
-    /// The jobs of Credit Rating Setup, over HTTP against the site that tests/run starts.
+    /// What Credit Rating Setup does, over HTTP against the site that tests/run starts.
     /// </summary>
     public class CreditRatingSetupTests {
         private const string Grid = "grdCreditRating";
